@@ -1,4 +1,4 @@
-namespace Resources {
+namespace PasswordReset.Resources {
     /// <summary>
     ///   A strongly-typed resource class, for looking up localized strings, etc.
     /// </summary>

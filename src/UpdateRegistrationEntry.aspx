@@ -1,0 +1,21 @@
+<%@ Page Language="C#" AutoEventWireup="true" Codebehind="UpdateRegistrationEntry.aspx.cs" Inherits="PasswordReset.UpdateRegistrationEntry" %>
+<!DOCTYPE html>
+<html>
+<head><title>Update Registration</title></head>
+<body>
+<form id="Form1" runat="server">
+<h2><asp:Label ID="lblTitle" runat="server" /></h2>
+<p><b><asp:Label ID="lblTopTitle" runat="server" /></b></p>
+<p><asp:Label ID="lblTopBody" runat="server" /></p>
+<p><b><asp:Label ID="lblPanelTitle" runat="server" /></b></p>
+<table>
+<tr><td><asp:Label ID="lblDomainName" runat="server" /></td><td><asp:TextBox ID="tbDomainName" runat="server" /></td></tr>
+<tr><td><asp:Label ID="lblUserName" runat="server" /></td><td><asp:TextBox ID="tbUserName" runat="server" /></td></tr>
+<tr><td><asp:Label ID="lblPassword" runat="server" /></td><td><asp:TextBox ID="tbPassword" runat="server" TextMode="Password" /></td></tr>
+</table>
+<p><asp:Label ID="lblMessage" runat="server" /></p>
+<asp:Button ID="btnContinue" runat="server" OnClick="btnContinue_Click" />
+<asp:Button ID="btnExit" runat="server" OnClick="btnExit_Click" CausesValidation="false" />
+</form>
+</body>
+</html>
