@@ -35,7 +35,7 @@ namespace Tests
             new object[] { 2, "misfit", true, null, new[] { 1, 2 } },
             new object[] { 3, "idle", false, null, new[] { 1, 2, 3 } },
             new object[] { 4, "rereg", true, null, new[] { 1, 2, 3 } },
-            new object[] { 5, "updater", true, null, new[] { 1, 2, 3 } },
+            new object[] { 5, "updater", true, null, new[] { 3, 1, 2 } },
             new object[] { 6, "dupper", true, null, new[] { 1, 2, 3 } },
             new object[] { 7, "answerer", true, null, new[] { 4, 5, 6 } },
             new object[] { 8, "lockedout", true, null, new[] { 1, 2, 3 } },

@@ -159,4 +159,18 @@ namespace Tests
             return match.Success ? HttpUtility.HtmlDecode(match.Groups[1].Value) : null;
         }
     }
+
+    /// <summary>
+    /// Sessions that stand behind the licence check, set as ResetEntry sets them.
+    /// </summary>
+    public static class SignIn
+    {
+        public static Browser ToReset(SiteFixture site, string userName)
+        {
+            Browser browser = new Browser(site);
+            browser.Get("ResetEntry.aspx");
+            browser.Click("btnContinue", "tbUserName", userName);
+            return browser;
+        }
+    }
 }

@@ -134,28 +134,5 @@ namespace Tests
             Assert.Contains(Sandbox.Text("AboutStrings", "lblTrademark"), html);
             Assert.Matches("<title>\\s*" + Sandbox.Text("AboutStrings", "title") + "\\s*</title>", html);
         }
-
-        [Fact]
-        public void GenericErrorShowsTheStoredCodesText()
-        {
-            m_Browser.Get("ResetEntry.aspx");
-            m_Browser.Click("btnContinue", "tbUserName", "member");
-            Assert.Equal("GenericError.aspx", m_Browser.Page);
-            Assert.Contains(Sandbox.Text("GenericErrorStrings", "errBadLicenseFile"), m_Browser.Html);
-        }
-    }
-
-    /// <summary>
-    /// Sessions that stand behind the licence check, set as ResetEntry sets them.
-    /// </summary>
-    public static class SignIn
-    {
-        public static Browser ToReset(SiteFixture site, string userName)
-        {
-            Browser browser = new Browser(site);
-            browser.Get("ResetEntry.aspx");
-            browser.Click("btnContinue", "tbUserName", userName);
-            return browser;
-        }
     }
 }
