@@ -8,15 +8,15 @@
 <p><asp:Label ID="lblMsg" runat="server" /></p>
 <table>
 <tr>
-<td><asp:ImageButton ID="ibtnRegister" runat="server" ImageUrl="images/blank.gif" /></td>
+<td><asp:ImageButton ID="ibtnRegister" runat="server" ImageUrl="images/blank.gif" Width="32" Height="32" /></td>
 <td><b><asp:Label ID="lblRegistration" runat="server" /></b><br /><asp:Label ID="lblRegistrationBody" runat="server" /></td>
 </tr>
 <tr>
-<td><asp:ImageButton ID="ibtnResetPassword" runat="server" ImageUrl="images/blank.gif" /></td>
+<td><asp:ImageButton ID="ibtnResetPassword" runat="server" ImageUrl="images/blank.gif" Width="32" Height="32" /></td>
 <td><b><asp:Label ID="lblUnlock" runat="server" /></b><br /><asp:Label ID="lblUnlockBody" runat="server" /></td>
 </tr>
 <tr>
-<td><asp:ImageButton ID="ibtnUpdateRegistration" runat="server" ImageUrl="images/blank.gif" /></td>
+<td><asp:ImageButton ID="ibtnUpdateRegistration" runat="server" ImageUrl="images/blank.gif" Width="32" Height="32" /></td>
 <td><b><asp:Label ID="lblUpdateRegistration" runat="server" /></b><br /><asp:Label ID="lblUpdateRegistrationBody" runat="server" /></td>
 </tr>
 </table>

@@ -8,7 +8,7 @@
 <p><asp:Label ID="lblLicensesUsed" runat="server" /></p>
 <p><asp:Label ID="lblCopyrightText" runat="server" /></p>
 <p><asp:Label ID="lblTrademark" runat="server" /></p>
-<asp:ImageButton ID="OkButton" runat="server" ImageUrl="images/blank.gif" />
+<asp:ImageButton ID="OkButton" runat="server" ImageUrl="images/blank.gif" Width="32" Height="32" />
 </form>
 </body>
 </html>
