@@ -30,10 +30,11 @@ namespace Tests
             return Regex.Matches(html, "<option selected=\"selected\" value=\"(\\d+)\"").Cast<Match>().Select(m => m.Groups[1].Value).ToArray();
         }
 
-        static string[] Rows(string question1, string question2, string question3, string answer, string confirm)
+        static string[] Rows(string email, string question1, string question2, string question3, string answer, string confirm)
         {
-            return new[] { "ctl00$ddlQuestion", question1, "ctl01$ddlQuestion", question2, "ctl02$ddlQuestion", question3,
-                "ctl00$tbAnswer", "one", "ctl01$tbAnswer", "two", "ctl02$tbAnswer", answer };
+            return new[] { "tbEmail", email, "ctl00$ddlQuestion", question1, "ctl01$ddlQuestion", question2, "ctl02$ddlQuestion", question3,
+                "ctl00$tbAnswer", "one", "ctl00$tbAnswerConfirm", "one", "ctl01$tbAnswer", "two", "ctl01$tbAnswerConfirm", "two",
+                "ctl02$tbAnswer", answer, "ctl02$tbAnswerConfirm", confirm };
         }
 
         string[] Answers(string userName)
@@ -99,9 +100,9 @@ namespace Tests
         public void RegisterRefusesMismatchedAnswersAndAQuestionChosenTwice()
         {
             Browser browser = SignIn("RegistrationEntry", "newbie");
-            browser.Click("btnContinue", Rows("1", "2", "3", "three", "Three").Concat(new[] { "tbEmail", "n@example.com", "ctl00$tbAnswerConfirm", "one", "ctl01$tbAnswerConfirm", "2", "ctl02$tbAnswerConfirm", "three" }).ToArray());
+            browser.Click("btnContinue", Rows("n@example.com", "1", "2", "3", "three", "four"));
             Assert.Contains(Sandbox.Text("RegisterStrings", "errAnswerMismatch"), browser.Html);
-            browser.Click("btnContinue", Rows("1", "2", "1", "three", "three").Concat(new[] { "tbEmail", "n@example.com", "ctl00$tbAnswerConfirm", "one", "ctl01$tbAnswerConfirm", "two", "ctl02$tbAnswerConfirm", "three" }).ToArray());
+            browser.Click("btnContinue", Rows("n@example.com", "1", "2", "1", "three", "three"));
             Assert.Equal("Register.aspx", browser.Page);
             Assert.Contains(Sandbox.Text("RegisterStrings", "errDuplicateQuestion"), browser.Html);
         }
@@ -111,7 +112,7 @@ namespace Tests
         {
             Browser browser = SignIn("RegistrationEntry", "rereg");
             browser.Get("Register.aspx");
-            browser.Click("btnContinue", Rows("4", "5", "6", "Three", "three").Concat(new[] { "tbEmail", "again@example.com", "ctl00$tbAnswerConfirm", "one", "ctl01$tbAnswerConfirm", "two", "ctl02$tbAnswerConfirm", "three" }).ToArray());
+            browser.Click("btnContinue", Rows("again@example.com", "4", "5", "6", "Three", "three"));
             Assert.Equal("RegistrationSuccessful.aspx", browser.Page);
             Assert.Contains(string.Format(Sandbox.Text("RegistrationSuccessfulStrings", "lblTopBody"), "EXAMPLE\\rereg"), browser.Html);
             Assert.Equal("again@example.com", EmailAddress("rereg"));
@@ -119,7 +120,7 @@ namespace Tests
             Assert.DoesNotContain("rereg", browser.Get("Register.aspx"));
 
             browser = SignIn("RegistrationEntry", "newbie");
-            browser.Click("btnContinue", Rows("1", "2", "3", "three", "three").Concat(new[] { "tbEmail", "n@example.com", "ctl00$tbAnswerConfirm", "one", "ctl01$tbAnswerConfirm", "two", "ctl02$tbAnswerConfirm", "three" }).ToArray());
+            browser.Click("btnContinue", Rows("n@example.com", "1", "2", "3", "three", "three"));
             Assert.Equal("GenericError.aspx", browser.Page);
             Assert.Contains(Sandbox.Text("GenericErrorStrings", "errMaxNumberOfRegisteredAccountUsersExceeded"), browser.Html);
             Assert.DoesNotContain(m_Site.Sandbox.Rows("UserAccount"), a => (string)a.Element("UserName") == "newbie");

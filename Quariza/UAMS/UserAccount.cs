@@ -169,15 +169,11 @@ namespace Quariza.UAMS
         /// </summary>
         public void Save()
         {
-            for(int i = 0; i < m_QuestionAnswers.Count; ++i)
+            // Adding the answers to a new collection refuses a question chosen twice (6004).
+            QuestionAnswers distinctAnswers = new QuestionAnswers();
+            foreach(IQuestionAnswer questionAnswer in m_QuestionAnswers)
             {
-                for(int j = 0; j < i; ++j)
-                {
-                    if(m_QuestionAnswers[i].QuestionId == m_QuestionAnswers[j].QuestionId)
-                    {
-                        throw new BusinessLogicLayerException(6004);
-                    }
-                }
+                distinctAnswers.Add(questionAnswer);
             }
             lock(BusinessSystem.DataLock)
             {

@@ -13,7 +13,7 @@ namespace Quariza.UAMS.BusinessLogic
     /// </summary>
     public class BusinessSystem
     {
-        private static readonly object s_Lock = new object();
+        internal static readonly object DataLock = new object();
         private IConfiguration m_Configuration;
         private NameValueCollection m_Settings;
         private string m_Directory;
@@ -125,15 +125,10 @@ namespace Quariza.UAMS.BusinessLogic
             return new DomainController(GetPath("DomainController"));
         }
 
-        internal static object DataLock
-        {
-            get { return s_Lock; }
-        }
-
         internal DataSet LoadData()
         {
             DataSet data = CreateDataSet();
-            lock(s_Lock)
+            lock(DataLock)
             {
                 data.ReadXml(GetPath("DataFile"), XmlReadMode.IgnoreSchema);
             }
@@ -142,7 +137,7 @@ namespace Quariza.UAMS.BusinessLogic
 
         internal void SaveData(DataSet data)
         {
-            lock(s_Lock)
+            lock(DataLock)
             {
                 data.WriteXml(GetPath("DataFile"));
             }

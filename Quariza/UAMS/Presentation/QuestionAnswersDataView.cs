@@ -1,4 +1,5 @@
 using System.Data;
+using System.Linq;
 
 namespace Quariza.UAMS.Presentation
 {
@@ -11,15 +12,7 @@ namespace Quariza.UAMS.Presentation
 
         public QuestionAnswersDataView(IQuestionAnswers questionAnswers)
         {
-            DataTable table = new DataTable("QuestionAnswer");
-            table.Columns.Add("Id", typeof(int));
-            table.Columns.Add("Text", typeof(string));
-            foreach(IQuestionAnswer questionAnswer in questionAnswers)
-            {
-                Question question = (Question)questionAnswer.Question;
-                table.Rows.Add(question.Id, question.Text);
-            }
-            m_DataView = table.DefaultView;
+            m_DataView = QuestionsDataView.CreateDataView(questionAnswers.Cast<IQuestionAnswer>().Select(questionAnswer => (Question)questionAnswer.Question));
         }
 
         public DataView DataView

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Data;
 
 namespace Quariza.UAMS.Presentation
@@ -11,14 +12,19 @@ namespace Quariza.UAMS.Presentation
 
         public QuestionsDataView(IQuestionGroup questionGroup)
         {
+            m_DataView = CreateDataView(((QuestionGroup)questionGroup).Questions);
+        }
+
+        internal static DataView CreateDataView(IEnumerable<Question> questions)
+        {
             DataTable table = new DataTable("Question");
             table.Columns.Add("Id", typeof(int));
             table.Columns.Add("Text", typeof(string));
-            foreach(Question question in ((QuestionGroup)questionGroup).Questions)
+            foreach(Question question in questions)
             {
                 table.Rows.Add(question.Id, question.Text);
             }
-            m_DataView = table.DefaultView;
+            return table.DefaultView;
         }
 
         public DataView DataView
