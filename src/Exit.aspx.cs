@@ -73,9 +73,7 @@ namespace PasswordReset
 
 		protected void btnRegister_Click(object sender, System.EventArgs e)
 		{
-			// This goes to the update-registration entry page, while SessionExpired's register
-			// button goes to RegistrationWelcome.
-			Response.Redirect("UpdateRegistrationEntry.aspx");
+			Response.Redirect("RegistrationWelcome.aspx");
 		}
 
 		protected void btnCloseBrowser_Click(object sender, System.EventArgs e)

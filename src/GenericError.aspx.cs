@@ -73,8 +73,8 @@ namespace PasswordReset
                 break;
 
                 case 5003:
-                // Code 5003 deliberately sets no text, so the label shows its markup default, as
-                // for any unlisted code.
+                lblTopText.Text =
+                    Resources.GenericErrorStrings.errRegistration;
                 break;
 
                 case 5004:

@@ -62,6 +62,10 @@ namespace PasswordReset
             {
                 Response.Redirect("SessionExpired.aspx");
             }
+            if (m_DomainName == null || m_UserName == null)
+            {
+                Response.Redirect("SessionExpired.aspx");
+            }
 
             string dir = System.Web.HttpRuntime.AppDomainAppPath;
             Configuration config = new Configuration(dir + "web.config");
@@ -143,6 +147,8 @@ namespace PasswordReset
 
             if (m_UserAccount.Authenticate(AuthenticationType.SecretData, "") == true)
             {
+                // ResetPassword.aspx resets only the account named here.
+                HttpContext.Current.Session["ChallengePassed"] = m_DomainName + @"\" + m_UserName;
                 // Starts as true so that the unlock branch is what runs when IsLocked does not
                 // return a value.
                 bool isLocked = true;

@@ -63,6 +63,10 @@ namespace PasswordReset
             {
                 Response.Redirect("SessionExpired.aspx");
             }
+            if(m_DomainName == null || m_UserName == null)
+            {
+                Response.Redirect("SessionExpired.aspx");
+            }
 
             string appDomainAppPath = HttpRuntime.AppDomainAppPath;
             Quariza.Utils.Configuration config = new Configuration(appDomainAppPath + "web.config");
@@ -260,6 +264,8 @@ namespace PasswordReset
                         lblMessage.ForeColor = Color.Red;
                         return;
                     }
+                    Context.Session["ErrorCode"] = (int)ErrorCodes.CreateUserAccountFailure;
+                    Response.Redirect("GenericError.aspx");
                 }
                 catch(Exception)
                 {

@@ -49,6 +49,10 @@ namespace PasswordReset
                 {
                     Response.Redirect("SessionExpired.aspx");
                 }
+                if(m_DomainName == null || m_UserName == null)
+                {
+                    Response.Redirect("SessionExpired.aspx");
+                }
 
                 // Remove the data from the session object to prevent unauthorized access.
                 Context.Session.RemoveAll();

@@ -61,6 +61,15 @@ namespace PasswordReset
             {
                 Response.Redirect("SessionExpired.aspx");
             }
+            if(m_DomainName == null || m_UserName == null)
+            {
+                Response.Redirect("SessionExpired.aspx");
+            }
+            if((string)Context.Session["ChallengePassed"] != m_DomainName + "\\" + m_UserName)
+            {
+                // Only an account whose secret answers were accepted in this session may be reset.
+                Response.Redirect("QAChallenge.aspx");
+            }
 
             m_Configuration = new Configuration(HttpRuntime.AppDomainAppPath + "web.config");
             PresentationConfig presentationConfig = (PresentationConfig)m_Configuration.GetConfig("Presentation/Views");

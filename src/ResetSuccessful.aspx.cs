@@ -62,6 +62,10 @@ namespace PasswordReset
                 {
                     Response.Redirect("SessionExpired.aspx");
                 }
+                if (m_DomainName == null || m_UserName == null)
+                {
+                    Response.Redirect("SessionExpired.aspx");
+                }
 
                 // The names are copied out before the session is cleared, because they are still
                 // needed for the message below.

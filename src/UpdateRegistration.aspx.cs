@@ -50,12 +50,15 @@ namespace PasswordReset
 			try
 			{
 				// A missing session key yields null rather than an exception, so the catch only
-				// covers a missing session itself. With null names, the later account lookup gets
-				// nulls.
+				// covers a missing session itself; null names are sent on below.
 				m_DomainName = (string)HttpContext.Current.Session["DomainName"];
 				m_UserName = (string)HttpContext.Current.Session["UserName"];
 			}
 			catch
+			{
+				Response.Redirect("SessionExpired.aspx");
+			}
+			if (m_DomainName == null || m_UserName == null)
 			{
 				Response.Redirect("SessionExpired.aspx");
 			}
@@ -276,13 +279,15 @@ namespace PasswordReset
 					catch (BusinessLogicLayerException ex)
 					{
 						// Error code 6004 is treated as a duplicate question. Other codes from Add
-						// are swallowed and the loop continues.
+						// go to GenericError.aspx as on save.
 						if ((int)ex.ErrorCode == 6004)
 						{
 							this.lblMessage.Text = Resources.UpdateRegistrationStrings.errDuplicateQuestion;
 							this.lblMessage.ForeColor = System.Drawing.Color.Red;
 							return;
 						}
+						HttpContext.Current.Session["ErrorCode"] = 5003;
+						Response.Redirect("GenericError.aspx");
 					}
 				}
 			}
@@ -295,13 +300,15 @@ namespace PasswordReset
 			catch(BusinessLogicLayerException ex)
 			{
 				// The same duplicate check applies on save. Any other BusinessLogicLayerException
-				// falls through to the success redirect.
+				// goes to GenericError.aspx.
 				if ((int)ex.ErrorCode == 6004)
 				{
 					this.lblMessage.Text = Resources.UpdateRegistrationStrings.errDuplicateQuestion;
 					this.lblMessage.ForeColor = System.Drawing.Color.Red;
 					return;
 				}
+				HttpContext.Current.Session["ErrorCode"] = 5003;
+				Response.Redirect("GenericError.aspx");
 			}
 			catch
 			{

@@ -26,8 +26,7 @@ namespace PasswordReset
 		{
             Utilities.Language.SetCultureInfo();
 
-            // Both names start as empty strings so the lookup below always gets non-null
-            // arguments.
+            // A missing session entry gives null, which is sent to SessionExpired below.
             string dn = "";
             string un = "";
             try
@@ -36,6 +35,10 @@ namespace PasswordReset
                 un = (string)HttpContext.Current.Session["UserName"];
             }
             catch
+            {
+                Response.Redirect("SessionExpired.aspx");
+            }
+            if (dn == null || un == null)
             {
                 Response.Redirect("SessionExpired.aspx");
             }

@@ -1,6 +1,8 @@
 using System;
 using System.Globalization;
+using System.Linq;
 using System.Text.RegularExpressions;
+using System.Xml.Linq;
 using Xunit;
 
 namespace Tests
@@ -21,19 +23,12 @@ namespace Tests
 
         Browser Challenge(string userName, params string[] answers)
         {
-            Browser browser = SignIn.ToReset(m_Site, userName);
-            browser.Get("QAChallenge.aspx");
-            if (answers.Length > 0)
-            {
-                browser.Click("btnContinue", "ctl00$tbAnswer", answers[0], "ctl01$tbAnswer", answers[1], "ctl02$tbAnswer", answers[2]);
-            }
-            return browser;
+            return SignIn.ToChallenge(m_Site, userName, answers);
         }
 
         Browser NewPassword(string userName, string password, string confirm)
         {
-            Browser browser = SignIn.ToReset(m_Site, userName);
-            browser.Get("ResetPassword.aspx");
+            Browser browser = Challenge(userName, "a1", "a2", "a3");
             browser.Click("btnContinue", "tbNewPassword", password, "tbConfirmPassword", confirm);
             return browser;
         }
@@ -99,7 +94,11 @@ namespace Tests
         [Fact]
         public void APasswordCannotBeSetForAnAccountTheDomainDoesNotHold()
         {
-            Browser browser = NewPassword("ghost", "Another99", "Another99");
+            Browser browser = Challenge("leaver", "a1", "a2", "a3");
+            XDocument domain = XDocument.Load(m_Site.Sandbox.DomainFile);
+            domain.Root.Elements().Single(a => (string)a.Attribute("Name") == "leaver").Remove();
+            domain.Save(m_Site.Sandbox.DomainFile);
+            browser.Click("btnContinue", "tbNewPassword", "Another99", "tbConfirmPassword", "Another99");
             Assert.Equal("GenericError.aspx", browser.Page);
             Assert.Contains(Sandbox.Text("GenericErrorStrings", "errPasswordReset"), browser.Html);
         }
@@ -119,14 +118,26 @@ namespace Tests
             browser.Get("AccountUnlocked.aspx");
             browser.Click("btnExit");
             Assert.Equal("Exit.aspx", browser.Page);
-            Assert.DoesNotContain("answerer", browser.Get("ResetPassword.aspx"));
+            Assert.DoesNotContain("answerer", browser.Get("QAChallenge.aspx"));
+        }
+
+        [Fact]
+        public void ResetPasswordAsksForTheChallengeOfTheAccountInTheSession()
+        {
+            Browser browser = SignIn.ToReset(m_Site, "answerer");
+            browser.Get("ResetPassword.aspx");
+            Assert.Equal("/QAChallenge.aspx", browser.Location);
+            browser = Challenge("answerer", "a4", "a5", "a6");
+            browser.Get("ResetEntry.aspx");
+            browser.Click("btnContinue", "tbUserName", "member");
+            browser.Get("ResetPassword.aspx");
+            Assert.Equal("/QAChallenge.aspx", browser.Location);
         }
 
         [Fact]
         public void ResetPasswordShowsTheAccountAndThePolicy()
         {
-            Browser browser = SignIn.ToReset(m_Site, "answerer");
-            string html = browser.Get("ResetPassword.aspx");
+            string html = Challenge("answerer", "a4", "a5", "a6").Html;
             Assert.Contains("<b>EXAMPLE\\answerer</b>", html);
             Assert.Contains("A password has at least 8 characters and differs from the current one.", html);
         }
@@ -137,10 +148,10 @@ namespace Tests
         [InlineData("Password1", "Password1", "errPasswordViolatesPolicy")]
         public void ResetPasswordRefusesAPasswordThatBreaksTheRules(string password, string confirm, string key)
         {
-            Browser browser = NewPassword("answerer", password, confirm);
+            Browser browser = NewPassword("member", password, confirm);
             Assert.Equal("ResetPassword.aspx", browser.Page);
             Assert.Contains(string.Format(Sandbox.Text("ResetPasswordStrings", key), 8), browser.Html);
-            Assert.Equal("Password1", m_Site.Sandbox.DomainAccount("answerer", "Password"));
+            Assert.Equal("Password1", m_Site.Sandbox.DomainAccount("member", "Password"));
         }
 
         [Fact]
@@ -149,7 +160,7 @@ namespace Tests
             Browser browser = NewPassword("changer", "Another99", "Another99");
             Assert.Equal("ResetSuccessful.aspx", browser.Page);
             Assert.Contains(string.Format(Sandbox.Text("ResetSuccessfulStrings", "lblTopBody"), "EXAMPLE\\changer"), browser.Html);
-            Assert.DoesNotContain("changer", browser.Get("ResetPassword.aspx"));
+            Assert.DoesNotContain("changer", browser.Get("QAChallenge.aspx"));
 
             browser = new Browser(m_Site);
             browser.Get("RegistrationEntry.aspx");

@@ -25,7 +25,7 @@ namespace Tests
             new[] { "rereg", "Password1", "false" }, new[] { "updater", "Password1", "false" },
             new[] { "dupper", "Password1", "false" }, new[] { "answerer", "Password1", "false" },
             new[] { "lockedout", "Password1", "true" }, new[] { "benched", "Password1", "false" },
-            new[] { "changer", "Password1", "false" },
+            new[] { "changer", "Password1", "false" }, new[] { "leaver", "Password1", "false" },
         };
 
         // Data file accounts: id, name, active, disabled until, questions (answers are a{questionId}).
@@ -42,6 +42,7 @@ namespace Tests
             new object[] { 9, "benched", true, "2099-01-01T12:00:00Z", new[] { 1, 2, 3 } },
             new object[] { 10, "ghost", true, null, new[] { 1, 2, 3 } },
             new object[] { 11, "changer", true, null, new[] { 1, 2, 3 } },
+            new object[] { 12, "leaver", true, null, new[] { 1, 2, 3 } },
         };
 
         public Sandbox(bool wholeSite)

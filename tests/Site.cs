@@ -172,5 +172,16 @@ namespace Tests
             browser.Click("btnContinue", "tbUserName", userName);
             return browser;
         }
+
+        public static Browser ToChallenge(SiteFixture site, string userName, params string[] answers)
+        {
+            Browser browser = ToReset(site, userName);
+            browser.Get("QAChallenge.aspx");
+            if (answers.Length > 0)
+            {
+                browser.Click("btnContinue", "ctl00$tbAnswer", answers[0], "ctl01$tbAnswer", answers[1], "ctl02$tbAnswer", answers[2]);
+            }
+            return browser;
+        }
     }
 }

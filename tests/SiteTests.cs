@@ -94,12 +94,24 @@ namespace Tests
         [InlineData("SessionTimedOut.aspx", "btnReset", "ResetEntry.aspx")]
         [InlineData("SessionTimedOut.aspx", "btnRegister", "RegistrationWelcome.aspx")]
         [InlineData("Exit.aspx", "btnReset", "ResetEntry.aspx")]
-        [InlineData("Exit.aspx", "btnRegister", "UpdateRegistrationEntry.aspx")]
+        [InlineData("Exit.aspx", "btnRegister", "RegistrationWelcome.aspx")]
         public void InformationPagesLeadOn(string page, string button, string next)
         {
             m_Browser.Get(page);
             m_Browser.Click(button);
             Assert.Equal(next, m_Browser.Page);
+        }
+
+        [Theory]
+        [InlineData("QAChallenge.aspx")]
+        [InlineData("UserAccountDisabled.aspx")]
+        [InlineData("Register.aspx")]
+        [InlineData("UpdateRegistration.aspx")]
+        [InlineData("ResetPassword.aspx")]
+        public void PagesOfASignedInUserSendASessionWithoutOneToSessionExpired(string page)
+        {
+            m_Browser.Get(page);
+            Assert.Equal("/SessionExpired.aspx", m_Browser.Location);
         }
 
         [Fact]
@@ -117,7 +129,7 @@ namespace Tests
         [InlineData("ResetPassword.aspx", false)]
         public void TimedPagesGoToSessionTimedOutWhenTheirViewHasATimeOut(string page, bool timed)
         {
-            Browser browser = SignIn.ToReset(m_Site, "member");
+            Browser browser = SignIn.ToChallenge(m_Site, "member", "a1", "a2", "a3");
             string html = browser.Get(page);
             Assert.Equal(timed, System.Web.HttpUtility.HtmlDecode(html).Contains("onload=\"window.setTimeout(function() { window.location.href = 'SessionTimedOut.aspx'; }, "));
         }
