@@ -53,10 +53,10 @@ namespace PasswordReset
 
 			m_Configuration = new Configuration(HttpRuntime.AppDomainAppPath + "web.config");
 
-            PresentationConfig config = (PresentationConfig)(m_Configuration.GetConfig("Presentation/Views"));
+            PresentationConfig config = (PresentationConfig)m_Configuration.GetConfig("Presentation/Views");
             // The view key "AccountUnlocked" must exist under Presentation/Views. Otherwise
             // viewConfig is null and the TimeOut check fails.
-            ViewConfig viewConfig = (ViewConfig)(config.Views["AccountUnlocked"]);
+            ViewConfig viewConfig = (ViewConfig)config.Views["AccountUnlocked"];
             // The navigator is configured only when the timeout is positive. Zero turns the
             // timeout off.
             if (viewConfig.TimeOut > 0)

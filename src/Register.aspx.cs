@@ -285,7 +285,7 @@ namespace PasswordReset
                 {
                 case 6002:
                     // Allow the GenericError page to deal with it.
-                    Context.Session["ErrorCode"] = (int)(exc.ErrorCode);
+                    Context.Session["ErrorCode"] = exc.ErrorCode;
                     Response.Redirect("GenericError.aspx");
                     break;
                 default:

@@ -139,7 +139,7 @@ namespace PasswordReset
                 }
                 else
                 {
-                    HttpContext.Current.Session["ErrorCode"] = (int)bex.ErrorCode;
+                    HttpContext.Current.Session["ErrorCode"] = bex.ErrorCode;
                 }
                 Response.Redirect("GenericError.aspx");
             }

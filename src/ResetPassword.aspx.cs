@@ -144,7 +144,7 @@ namespace PasswordReset
                     Context.Session["ErrorCode"] = exc.ErrorCode;
                     Response.Redirect("GenericError.aspx");
                     break;
-                case (int)(ErrorCodes.GroupPolicy):
+                case (int)ErrorCodes.GroupPolicy:
                     if(exc.NetApiSecondaryErrorCode == 1001)
                     {
                         // Password too short.
@@ -156,7 +156,7 @@ namespace PasswordReset
                         lblMessage.Text = Resources.ResetPasswordStrings.errPasswordViolatesPolicy;
                     }
                     break;
-                case (int)(ErrorCodes.GroupPolicyFailure):
+                case (int)ErrorCodes.GroupPolicyFailure:
                     // GPO Lookup failure.
                 default:
                     // Password reset API failed for some unknown reason, bail.

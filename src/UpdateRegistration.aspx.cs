@@ -67,8 +67,8 @@ namespace PasswordReset
 			// btnContinue_Click relies on m_BizSystem being rebuilt here.
 			m_Configuration = new Configuration(HttpRuntime.AppDomainAppPath + "web.config");
 
-            PresentationConfig config = (PresentationConfig)(m_Configuration.GetConfig("Presentation/Views"));
-            ViewConfig viewConfig = (ViewConfig)(config.Views["UpdateRegistration"]);
+            PresentationConfig config = (PresentationConfig)m_Configuration.GetConfig("Presentation/Views");
+            ViewConfig viewConfig = (ViewConfig)config.Views["UpdateRegistration"];
             // A timeout of zero or less leaves the TimedNavigator unset, so the page never times
             // out.
             if (viewConfig.TimeOut > 0)
@@ -280,7 +280,7 @@ namespace PasswordReset
 					{
 						// Error code 6004 is treated as a duplicate question. Other codes from Add
 						// go to GenericError.aspx as on save.
-						if ((int)ex.ErrorCode == 6004)
+						if (ex.ErrorCode == 6004)
 						{
 							this.lblMessage.Text = Resources.UpdateRegistrationStrings.errDuplicateQuestion;
 							this.lblMessage.ForeColor = System.Drawing.Color.Red;
@@ -301,7 +301,7 @@ namespace PasswordReset
 			{
 				// The same duplicate check applies on save. Any other BusinessLogicLayerException
 				// goes to GenericError.aspx.
-				if ((int)ex.ErrorCode == 6004)
+				if (ex.ErrorCode == 6004)
 				{
 					this.lblMessage.Text = Resources.UpdateRegistrationStrings.errDuplicateQuestion;
 					this.lblMessage.ForeColor = System.Drawing.Color.Red;

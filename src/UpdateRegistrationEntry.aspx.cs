@@ -110,7 +110,7 @@ namespace PasswordReset
                 if (exception.ErrorCode == 6005)
                 {
                     System.Web.HttpContext.Current.Session["ErrorCode"] =
-                        (int)exception.ErrorCode;
+                        exception.ErrorCode;
                 }
                 else
                 {
