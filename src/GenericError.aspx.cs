@@ -52,32 +52,32 @@ namespace PasswordReset
                 // Each case maps one error code written to the session by another page to a
                 // localized message; the 6005 code stored by the registration entry page has no
                 // case here.
-                case 5000:
+                case (int)ErrorCode.Generic:
                 lblTopText.Text =
                     Resources.GenericErrorStrings.errGeneric;
                 break;
 
-                case 1010:
+                case (int)ErrorCodes.EventLoggingFailure:
                 lblTopText.Text =
                     Resources.GenericErrorStrings.errCannotResetPassword;
                 break;
 
-                case 5001:
+                case (int)ErrorCode.PasswordReset:
                 lblTopText.Text =
                     Resources.GenericErrorStrings.errPasswordReset;
                 break;
 
-                case 5002:
+                case (int)ErrorCode.UnlockAccount:
                 lblTopText.Text =
                     Resources.GenericErrorStrings.errUnlockAccount;
                 break;
 
-                case 5003:
+                case (int)ErrorCode.Registration:
                 lblTopText.Text =
                     Resources.GenericErrorStrings.errRegistration;
                 break;
 
-                case 5004:
+                case (int)ErrorCode.NotAuthorized:
                 lblTopText.Text =
                     Resources.GenericErrorStrings.errNotAuthorized;
                 break;
@@ -87,7 +87,7 @@ namespace PasswordReset
                     Resources.GenericErrorStrings.errMaxNumberOfRegisteredAccountUsersExceeded;
                 break;
 
-                case 6003:
+                case (int)ErrorCodes.NoLicense:
                 lblTopText.Text =
                     Resources.GenericErrorStrings.errBadLicenseFile;
                 break;

@@ -286,7 +286,7 @@ namespace PasswordReset
 							this.lblMessage.ForeColor = System.Drawing.Color.Red;
 							return;
 						}
-						HttpContext.Current.Session["ErrorCode"] = 5003;
+						HttpContext.Current.Session["ErrorCode"] = (int)ErrorCode.Registration;
 						Response.Redirect("GenericError.aspx");
 					}
 				}
@@ -307,13 +307,13 @@ namespace PasswordReset
 					this.lblMessage.ForeColor = System.Drawing.Color.Red;
 					return;
 				}
-				HttpContext.Current.Session["ErrorCode"] = 5003;
+				HttpContext.Current.Session["ErrorCode"] = (int)ErrorCode.Registration;
 				Response.Redirect("GenericError.aspx");
 			}
 			catch
 			{
 				// Error code 5003 is passed through the session for GenericError.aspx to display.
-				HttpContext.Current.Session["ErrorCode"] = 5003;
+				HttpContext.Current.Session["ErrorCode"] = (int)ErrorCode.Registration;
 				Response.Redirect("GenericError.aspx");
 			}
 

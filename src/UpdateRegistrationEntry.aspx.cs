@@ -114,18 +114,18 @@ namespace PasswordReset
                 }
                 else
                 {
-                    System.Web.HttpContext.Current.Session["ErrorCode"] = 5004;
+                    System.Web.HttpContext.Current.Session["ErrorCode"] = (int)ErrorCode.NotAuthorized;
                 }
                 Response.Redirect("GenericError.aspx");
             }
             catch (Quariza.AccountManagement.AccountManagementException)
             {
-                System.Web.HttpContext.Current.Session["ErrorCode"] = 5000;
+                System.Web.HttpContext.Current.Session["ErrorCode"] = (int)ErrorCode.Generic;
                 Response.Redirect("GenericError.aspx");
             }
             catch (Exception)
             { 
-                System.Web.HttpContext.Current.Session["ErrorCode"] = 5000;
+                System.Web.HttpContext.Current.Session["ErrorCode"] = (int)ErrorCode.Generic;
                 Response.Redirect("GenericError.aspx");            
             }
             
