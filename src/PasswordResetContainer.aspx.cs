@@ -50,12 +50,10 @@ namespace PasswordReset
             // The view names MainToolBar and MainTitle, and the label keys, must match entries in
             // that config section.
             ViewConfig viewConfig = (ViewConfig)presentationConfig.Views["MainToolBar"];
-            string val = viewConfig.GetLabel("HelpDeskURL", "neutral");
-            hfHelpDeskURL.Value = val;
+            hfHelpDeskURL.Value = viewConfig.GetLabel("HelpDeskURL", "neutral");
 
             viewConfig = (ViewConfig)presentationConfig.Views["MainTitle"];
-            val = viewConfig.GetLabel("CompanyName", "neutral");
-            hfTitle.Value = val;
+            hfTitle.Value = viewConfig.GetLabel("CompanyName", "neutral");
         }
 
 		override protected void OnInit(EventArgs e)

@@ -73,11 +73,7 @@ namespace PasswordReset
             this.lblTitle.Text = Resources.ResetEntryStrings.lblTitle;
             Trace.Write("lblTitle", "Text for title was set");
 			this.lblTopTitle.Text = Resources.ResetEntryStrings.lblTopTitle;
-            string body1 = Resources.ResetEntryStrings.lblTopBody;
-            string strLinkFormat = strHelpLink;
-            string strLink = strLinkFormat;
-			string body = body1 + strLink;
-            this.lblTopBody.Text = body;
+            this.lblTopBody.Text = Resources.ResetEntryStrings.lblTopBody + strHelpLink;
 			this.lblPanelTitle.Text = Resources.ResetEntryStrings.lblPanelTitle;
 			this.lblDomainName.Text = Resources.ResetEntryStrings.lblDomainName;
 			this.lblUserName.Text = Resources.ResetEntryStrings.lblUserName;
@@ -128,7 +124,6 @@ namespace PasswordReset
             m_Session.Add("UserName", account);
 
             // Verify that the license file is in place.
-			string appDomainAppPath = HttpRuntime.AppDomainAppPath;
 			BusinessSystem businessSystem = new BusinessSystem(m_Configuration);
 			if(!businessSystem.CheckLicenseFile())
 			{

@@ -148,8 +148,7 @@ namespace PasswordReset
                     if(exc.NetApiSecondaryErrorCode == 1001)
                     {
                         // Password too short.
-                        int minPasswordLength = exc.MinPasswordLength;
-                        lblMessage.Text = string.Format(Resources.ResetPasswordStrings.errPasswordTooShort, minPasswordLength);
+                        lblMessage.Text = string.Format(Resources.ResetPasswordStrings.errPasswordTooShort, exc.MinPasswordLength);
                     }
                     else
                     {

@@ -84,7 +84,6 @@ namespace PasswordReset
 			this.lblMessage.Text = PasswordReset.Resources.UpdateRegistrationStrings.lblQAMessage;
 			this.lblEmailMessage.Text = Resources.UpdateRegistrationStrings.lblEmailMessage;
 			this.lblEmail.Text = PasswordReset.Resources.UpdateRegistrationStrings.lblEmail;
-			this.lblMessage.Text = PasswordReset.Resources.UpdateRegistrationStrings.lblQAMessage;
 			this.btnExit.Text = PasswordReset.Resources.UpdateRegistrationStrings.btnExit;
 			this.btnContinue.Text = PasswordReset.Resources.UpdateRegistrationStrings.btnContinue;
 			// View state keeps the repeater rows on postback, so the click handler can read the

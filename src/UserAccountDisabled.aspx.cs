@@ -51,13 +51,9 @@ namespace PasswordReset
             IUserAccount userAccount = sys.FindUserAccountByDomainAndName(dn, un);
 
 			lblTitle.Text = Resources.UserAccountDisabledStrings.lblTitle; 
-            string format = Resources.UserAccountDisabledStrings.lblTop;
             // DisabledUntil is converted to server local time and shown in the full date/time
             // pattern of the current culture, which SetCultureInfo sets above.
-            System.DateTime until = userAccount.DisabledUntil;
-            System.DateTime untilLocal = until.ToLocalTime();
-            string untilString = string.Format(format, untilLocal.ToString("F"));
-            lblTop.Text = untilString; 
+            lblTop.Text = string.Format(Resources.UserAccountDisabledStrings.lblTop, userAccount.DisabledUntil.ToLocalTime().ToString("F"));
 			btnExit.Text = Resources.UserAccountDisabledStrings.btnExit; 
 		}
 
