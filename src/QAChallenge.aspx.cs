@@ -79,13 +79,13 @@ namespace PasswordReset
             // writes the answers into this same object.
             m_UserAccount = m_BizSystem.FindUserAccountByDomainAndName(m_DomainName, m_UserName);
 
-            QuestionAnswersDataView davo = new QuestionAnswersDataView(m_UserAccount.QuestionAnswers);
+            QuestionAnswersDataView questionAnswersView = new QuestionAnswersDataView(m_UserAccount.QuestionAnswers);
 
             // Binding only on first load keeps the typed answers in the repeater's view state over
             // the postback.
             if (!IsPostBack)
             {
-                rptQuestionAnswer.DataSource = davo.DataView;
+                rptQuestionAnswer.DataSource = questionAnswersView.DataView;
 				rptQuestionAnswer.DataBind();
 
 				//Tab Focus

@@ -212,8 +212,8 @@ namespace PasswordReset
 		/// </summary>
 		protected void btnContinue_Click(object sender, System.EventArgs e)
 		{
-			// Get the reset account
-			IUserAccount resetAccount = m_BizSystem.FindUserAccountByDomainAndName(m_DomainName, m_UserName);
+			// Get the user account
+			IUserAccount userAccount = m_BizSystem.FindUserAccountByDomainAndName(m_DomainName, m_UserName);
 
 			// verify the answers
 			bool answersMatched = true;
@@ -239,8 +239,8 @@ namespace PasswordReset
 
 			// Whether saved answers exist decides between editing existing entries in place and
 			// adding new ones.
-			IQuestionAnswers currentAnswers = m_BizSystem.GetQuestionsAndAnswersForUserAccount(resetAccount.Id);
-			resetAccount.EmailAddress = tbEmail.Text;
+			IQuestionAnswers currentAnswers = m_BizSystem.GetQuestionsAndAnswersForUserAccount(userAccount.Id);
+			userAccount.EmailAddress = tbEmail.Text;
 			int counter = 0;
 			// Update Answers.
 			if (currentAnswers != null)
@@ -252,8 +252,8 @@ namespace PasswordReset
 
 					// Existing entries are updated by repeater index, so there must be at least as
 					// many as there are rows.
-					resetAccount.QuestionAnswers[counter].QuestionId = int.Parse(ddlQuestion.SelectedItem.Value);
-					resetAccount.QuestionAnswers[counter].Answer.Text = tbAnswer.Text;
+					userAccount.QuestionAnswers[counter].QuestionId = int.Parse(ddlQuestion.SelectedItem.Value);
+					userAccount.QuestionAnswers[counter].Answer.Text = tbAnswer.Text;
 				
 					counter++;
 				}
@@ -267,13 +267,13 @@ namespace PasswordReset
 					IAnswer answer = new Answer();
 					answer.Text = tbAnswer.Text;
 					IQuestionAnswer qa = m_BizSystem.CreateQuestionAnswer();
-					qa.UserAccountId = resetAccount.Id;
+					qa.UserAccountId = userAccount.Id;
 					qa.QuestionId = int.Parse(ddlQuestion.SelectedItem.Value);
 					qa.Answer = answer;
 					qa.Order = counter++;
 					try
 					{
-						resetAccount.QuestionAnswers.Add(qa);
+						userAccount.QuestionAnswers.Add(qa);
 					}
 					catch (BusinessLogicLayerException ex)
 					{
@@ -294,7 +294,7 @@ namespace PasswordReset
 			// Save the question Answers.
 			try
 			{
-				resetAccount.Save();
+				userAccount.Save();
 			}
 			catch(BusinessLogicLayerException ex)
 			{

@@ -27,18 +27,18 @@ namespace PasswordReset
             Utilities.Language.SetCultureInfo();
 
             // A missing session entry gives null, which is sent to SessionExpired below.
-            string dn = "";
-            string un = "";
+            string domainName = "";
+            string userName = "";
             try
             {
-                dn = (string)HttpContext.Current.Session["DomainName"];
-                un = (string)HttpContext.Current.Session["UserName"];
+                domainName = (string)HttpContext.Current.Session["DomainName"];
+                userName = (string)HttpContext.Current.Session["UserName"];
             }
             catch
             {
                 Response.Redirect("SessionExpired.aspx");
             }
-            if (dn == null || un == null)
+            if (domainName == null || userName == null)
             {
                 Response.Redirect("SessionExpired.aspx");
             }
@@ -48,7 +48,7 @@ namespace PasswordReset
             Configuration config = new Configuration(dir + "web.config");
             BusinessSystem sys = new BusinessSystem(config);
             // The user is located from the session names, not from anything posted to this page.
-            IUserAccount userAccount = sys.FindUserAccountByDomainAndName(dn, un);
+            IUserAccount userAccount = sys.FindUserAccountByDomainAndName(domainName, userName);
 
 			lblTitle.Text = Resources.UserAccountDisabledStrings.lblTitle; 
             // DisabledUntil is converted to server local time and shown in the full date/time

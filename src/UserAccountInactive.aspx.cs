@@ -29,8 +29,8 @@ namespace PasswordReset
             // they are not used afterwards.
             try
             {
-                string dn = (string)HttpContext.Current.Session["DomainName"];
-                string un = (string)HttpContext.Current.Session["UserName"];
+                string domainName = (string)HttpContext.Current.Session["DomainName"];
+                string userName = (string)HttpContext.Current.Session["UserName"];
             }
             catch (System.Exception) 
             {
